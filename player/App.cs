@@ -20,6 +20,8 @@ public static class App
     public static void Start()
     {
         EngineLoop.Reset();
+        Screen.width = 1136;
+        Screen.height = 640;
         Application.quitRequested = false;
         Application.dataPath = AppContext.BaseDirectory;
         WebCamTexture.pictures.Clear();
@@ -41,7 +43,7 @@ public static class App
 
     static AudioClip Clip(string name, float seconds) => new AudioClip { name = name, length = seconds };
 
-    static Tip BuildTip(GameObject parent)
+    public static Tip BuildTip(GameObject parent)
     {
         var tip = Child<Tip>(parent, "Tip");
         tip.text = Child<Text>(tip.gameObject, "Text", false);

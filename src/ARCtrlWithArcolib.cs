@@ -26,8 +26,12 @@ public class ARCtrlWithArcolib : IARController
     Action<uint> onFound;
     Action<uint> onLost;
 
+    /// <summary>
+    /// A new tracker, on the back camera.
+    /// </summary>
     public override void Init()
     {
+        camPos = CamPos.BackFace;
         var calibration = new DeviceCalibration(Screen.width, Screen.height, 0.0f, 0.0f);
         tracker = new BarcodeTracker(calibration, new TrackerOptions(Config.SYMBOL_FRAME_MAX_SYMBOLS, 100));
     }

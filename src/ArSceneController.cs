@@ -25,6 +25,8 @@ public class ArSceneController : MonoBehaviour
     {
         Inst = this;
         inputModel = GetComponent<InputModule>();
+        found = false;
+        UpdateKongLongStatus();
     }
 
     void Start()

@@ -1,7 +1,8 @@
 // Replacement for the missing classes of the Arcolib AR SDK (Veldanix.Arcolib), whose native core
 // ("arco") can't be had. BarcodeTracker hands on to ZXing.Net and reads QR codes only: ArUco markers
 // are not read, as no served package does it. FeaturesTracker is a plain stand-in for natural-feature
-// tracking: a trained picture is found when the frame, scaled down to a small grey grid, is close to it.
+// tracking: a trained picture is found when the frame, scaled down to a small grey grid, differs from
+// it in under a set share of the grid's cells.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -191,8 +192,10 @@ namespace Veldanix.Arcolib
     /// <summary>Symbols are the trained pictures, numbered from 0 in training order.</summary>
     public class FeaturesTracker : Tracker<FeaturesSymbol, FeaturesSymbolFrame>
     {
-        /// <summary>The largest mean grey difference, from 0 to 1, at which a picture counts as found.</summary>
-        const float MaxDifference = 0.1f;
+        /// <summary>A cell differs when its grey levels, from 0 to 1, are further apart than this.</summary>
+        const float CellDifference = 0.2f;
+        /// <summary>A picture counts as found while under this share of the cells differ.</summary>
+        const float MaxShare = 0.02f;
         readonly List<FeaturesModel> models = new List<FeaturesModel>();
 
         public FeaturesTracker(DeviceCalibration calibration, TrackerOptions options) : base(calibration, options) { }
@@ -204,7 +207,7 @@ namespace Veldanix.Arcolib
             var grid = FeaturesModel.Grid(frame.GetPixels(), frame.width, frame.height);
             for (int i = 0; i < models.Count; i++)
             {
-                if (grid.Zip(models[i].grid, (a, b) => Math.Abs(a - b)).Average() < MaxDifference)
+                if (grid.Zip(models[i].grid, (a, b) => Math.Abs(a - b) > CellDifference).Count(d => d) < MaxShare * grid.Length)
                     yield return new FeaturesSymbol((uint)i);
             }
         }

@@ -38,7 +38,7 @@ namespace UnityEngine
     public static class Screen
     {
         /// <summary>Host-set.</summary>
-        public static int width = 1136, height = 640;
+        public static int width, height;
         public static Resolution currentResolution => new Resolution { width = width, height = height };
     }
 
