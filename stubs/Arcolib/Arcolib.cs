@@ -106,14 +106,13 @@ namespace Veldanix.Arcolib
 
     public abstract class Tracker<SymbolType, FrameType> where FrameType : SymbolFrame<SymbolType>
     {
-        protected readonly DeviceCalibration calibration;
         protected readonly TrackerOptions options;
         public InputSource input;
         bool running;
 
+        /// <summary>The calibration is not used: nothing here estimates a symbol's pose.</summary>
         protected Tracker(DeviceCalibration calibration, TrackerOptions options)
         {
-            this.calibration = calibration;
             this.options = options;
         }
 

@@ -5,11 +5,11 @@ using UnityEngine;
 
 namespace cn.sharesdk.unity3d
 {
-    public enum PlatformType { WeChat = 22, WeChatMoments = 23, QQ = 24, QZone = 6 }
+    public enum PlatformType { WeChat, WeChatMoments, QQ, QZone }
 
-    public enum ContentType { Image = 2 }
+    public enum ContentType { Image }
 
-    public enum ResponseState { Begin, Success, Fail, Cancel }
+    public enum ResponseState { Success, Fail, Cancel }
 
     public class ShareContent
     {

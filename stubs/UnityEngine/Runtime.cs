@@ -13,9 +13,9 @@ namespace UnityEngine
         public static void LogError(object message) => System.Console.Error.WriteLine(message);
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Ended, Canceled }
 
-    public enum KeyCode { Escape = 27 }
+    public enum KeyCode { Escape }
 
     public struct Touch
     {

@@ -7,7 +7,7 @@ namespace Vuforia
 {
     public class CameraDevice
     {
-        public enum CameraDirection { CAMERA_DEFAULT, CAMERA_BACK, CAMERA_FRONT }
+        public enum CameraDirection { CAMERA_BACK, CAMERA_FRONT }
 
         public static CameraDevice Instance { get; } = new CameraDevice();
 
@@ -15,7 +15,7 @@ namespace Vuforia
 
         public bool Init(CameraDirection cameraDirection)
         {
-            direction = cameraDirection == CameraDirection.CAMERA_FRONT ? cameraDirection : CameraDirection.CAMERA_BACK;
+            direction = cameraDirection;
             return true;
         }
 
@@ -32,20 +32,20 @@ namespace Vuforia
 
     public class TrackableBehaviour : MonoBehaviour
     {
-        public enum Status { NO_POSE, LIMITED, DETECTED, TRACKED, EXTENDED_TRACKED }
+        public enum Status { NO_POSE, DETECTED, TRACKED, EXTENDED_TRACKED }
 
         public string TrackableName;
         readonly List<ITrackableEventHandler> handlers = new List<ITrackableEventHandler>();
-        public Status CurrentStatus { get; private set; }
+        Status status;
 
         public void RegisterTrackableEventHandler(ITrackableEventHandler handler) => handlers.Add(handler);
 
         /// <summary>Stand-in only: the host says whether the target is seen.</summary>
         public void SetSeen(bool seen)
         {
-            var previous = CurrentStatus;
-            CurrentStatus = seen ? Status.TRACKED : Status.NO_POSE;
-            handlers.ForEach(h => h.OnTrackableStateChanged(previous, CurrentStatus));
+            var previous = status;
+            status = seen ? Status.TRACKED : Status.NO_POSE;
+            handlers.ForEach(h => h.OnTrackableStateChanged(previous, status));
         }
     }
 }
