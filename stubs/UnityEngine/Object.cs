@@ -109,7 +109,7 @@ namespace UnityEngine
                     part.destroyed = true;
                     part.components.ForEach(c => c.destroyed = true);
                     EngineLoop.objects.Remove(part);
-                    EngineLoop.behaviours.RemoveAll(b => b.gameObject == part);
+                    EngineLoop.behaviours.RemoveAll(b => ReferenceEquals(b.gameObject, part));
                 }
             }
         }
