@@ -12,29 +12,20 @@ using ZXing;
 
 namespace Veldanix.Arcolib
 {
+    /// <summary>Nothing here reads a calibration: no symbol's pose is estimated.</summary>
     public class DeviceCalibration
     {
-        public readonly int width, height;
-        public readonly float correctionAngle, correctionRatio;
-
-        public DeviceCalibration(int width, int height, float correctionAngle, float correctionRatio)
-        {
-            this.width = width;
-            this.height = height;
-            this.correctionAngle = correctionAngle;
-            this.correctionRatio = correctionRatio;
-        }
+        public DeviceCalibration(int width, int height, float correctionAngle, float correctionRatio) { }
     }
 
     public class TrackerOptions
     {
         public readonly int maxSymbols;
-        public readonly float sizeRatio;
 
+        /// <summary>The size ratio is not used: ZXing finds codes of any size.</summary>
         public TrackerOptions(int maxSymbols, float sizeRatio)
         {
             this.maxSymbols = maxSymbols;
-            this.sizeRatio = sizeRatio;
         }
     }
 
@@ -110,7 +101,6 @@ namespace Veldanix.Arcolib
         public InputSource input;
         bool running;
 
-        /// <summary>The calibration is not used: nothing here estimates a symbol's pose.</summary>
         protected Tracker(DeviceCalibration calibration, TrackerOptions options)
         {
             this.options = options;

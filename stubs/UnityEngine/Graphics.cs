@@ -84,7 +84,7 @@ namespace UnityEngine
             new WebCamDevice { name = "front", isFrontFacing = true }
         };
 
-        public string deviceName;
+        readonly string deviceName;
         public bool isPlaying { get; private set; }
 
         public WebCamTexture(string deviceName) { this.deviceName = deviceName; }
@@ -99,8 +99,7 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture;
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { name = texture.name };
     }
 
     public static class GL
@@ -118,14 +117,14 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
+        const float FieldOfView = 60;
         public RenderTexture targetTexture;
-        public float fieldOfView = 60;
 
         /// <summary>A plain pinhole projection from the camera's position, looking along +z.</summary>
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             var p = position - transform.position;
-            float focal = Screen.height / 2f / (float)System.Math.Tan(fieldOfView * Mathf.PI / 360);
+            float focal = Screen.height / 2f / (float)System.Math.Tan(FieldOfView * Mathf.PI / 360);
             return new Vector3(Screen.width / 2f + focal * p.x / p.z, Screen.height / 2f + focal * p.y / p.z, p.z);
         }
     }
