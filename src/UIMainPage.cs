@@ -44,12 +44,20 @@ public class UIMainPage : UIPage ,BackHandle{
     /// </summary>
     public void OnPressLoud()
     {
-        ArSceneController.Inst.GetBehaviorHandler(9999).PlayAnimLoud();
+        var handler = ArSceneController.Inst.GetBehaviorHandler(9999);
+        if(handler)
+        {
+            handler.PlayAnimLoud();
+        }
     }
 
     public void OnPressWalk()
     {
-        ArSceneController.Inst.GetBehaviorHandler(9999).PlayAnimWalk();
+        var handler = ArSceneController.Inst.GetBehaviorHandler(9999);
+        if(handler)
+        {
+            handler.PlayAnimWalk();
+        }
     }
     
     public void OnPressHelp()

@@ -37,8 +37,12 @@ public class UIProPage : UIPage,BackHandle
         player = ArSceneController.Inst.player;
 
         ArSceneController.Inst.playerBg.Stop();
-        ArSceneController.Inst.GetBehaviorHandler(9999).StopAnimLoud();
-        ArSceneController.Inst.GetBehaviorHandler(9999).PlayInfoAudio(player);
+        var handler = ArSceneController.Inst.GetBehaviorHandler(9999);
+        if(handler)
+        {
+            handler.StopAnimLoud();
+            handler.PlayInfoAudio(player);
+        }
 
         // Opens in the playing state. OnPressIntroPlay keeps the two buttons in opposite states.
         btnIntroPlaying.SetActive(false);

@@ -99,6 +99,9 @@ public class JobTests
             Scene.Run("back");
             Assert.Equal(UIPageID.MainPage, Page);
         }
+        Scene.Show("back", "2");
+        Scene.Run("wait 0.2", "press UIMainPage.OnPressLoud", "press UIMainPage.OnPressWalk");
+        Assert.Equal("walk", animator.lastTrigger);
         Scene.Run("press UIMainPage.OnPressBack");
         Assert.Equal(UIPageID.ScanPage, Page);
     }
@@ -132,6 +135,10 @@ public class JobTests
 
         Scene.Run("back");
         Assert.False(intro.isPlaying);
+
+        Scene.Show("back", "2");
+        Scene.Run("wait 0.2", "press UIMainPage.OnPressELRERIX");
+        Assert.Equal(UIPageID.ProPage, Page);
     }
 
     [Fact]
