@@ -47,7 +47,11 @@ public class UISnapOverPage : UIPage, BackHandle
 
         Debug.Log(" " + xScal + " " + yScal + " " + xScal / yScal);
         // A new texture is made on each opening, at the current screen size, with a 16-bit depth
-        // buffer.
+        // buffer; the previous opening's texture is destroyed first.
+        if (rtex != null)
+        {
+            Destroy(rtex);
+        }
         rtex = new RenderTexture(Screen.width, Screen.height, 16);
 
         image.uvRect = new Rect(0, 0, 1, xScal / yScal);
@@ -204,6 +208,7 @@ public class UISnapOverPage : UIPage, BackHandle
         captured.Apply();
         RenderTexture.active = null;
         byte[] bytes = captured.EncodeToPNG();
+        Destroy(captured);
 
         // User save all image
         pathNow = null;

@@ -199,6 +199,9 @@ public class JobTests
 
         Scene.Run("back");
         Assert.Equal(UIPageID.SnapPage, Page);
+        var first = over.rtex;
+        Scene.Run("press UISnapPage.OnPressSnap");
+        Assert.True(first == null);
     }
 
     [Fact]

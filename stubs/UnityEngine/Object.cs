@@ -112,6 +112,10 @@ namespace UnityEngine
                     EngineLoop.behaviours.RemoveAll(b => ReferenceEquals(b.gameObject, part));
                 }
             }
+            else if (obj)
+            {
+                obj.destroyed = true;
+            }
         }
 
         public static void DestroyObject(Object obj) => Destroy(obj);
