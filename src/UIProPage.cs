@@ -20,8 +20,8 @@ public class UIProPage : UIPage,BackHandle
     /// </summary>
     AudioSource player = null;
     /// <summary>
-    /// Set only by the play/pause button. A slider drag resumes playback afterwards only if the
-    /// user had not paused.
+    /// Set by the play/pause button and cleared when the page opens, as the intro starts again. A
+    /// slider drag resumes playback afterwards only if the user had not paused.
     /// </summary>
     bool playerPaused = false;
 
@@ -45,6 +45,7 @@ public class UIProPage : UIPage,BackHandle
         }
 
         // Opens in the playing state. OnPressIntroPlay keeps the two buttons in opposite states.
+        playerPaused = false;
         btnIntroPlaying.SetActive(false);
         btnIntroPaused.SetActive(true);
 
