@@ -182,6 +182,7 @@ public class UISnapOverPage : UIPage, BackHandle
             javaObj.CallStatic("checkSdcard");
 
             javaObj.CallStatic("updatePics", pathNow);
+            javaObj.Dispose();
         }
     }
 

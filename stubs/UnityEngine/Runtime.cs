@@ -101,11 +101,12 @@ namespace UnityEngine
     }
 
     /// <summary>There is no Java side here: a static call is logged.</summary>
-    public class AndroidJavaClass
+    public class AndroidJavaClass : System.IDisposable
     {
         readonly string className;
         public AndroidJavaClass(string className) { this.className = className; }
         public void CallStatic(string methodName, params object[] args) =>
             Debug.Log("AndroidJavaClass " + className + "." + methodName + "(" + string.Join(", ", args) + ")");
+        public void Dispose() { }
     }
 }
