@@ -37,6 +37,11 @@ namespace Vuforia
 			canvasSnap.eventCameraFlip += new CanvasSnapController.OnCameraFlip(OnCameraFlip);
 
 		}
+
+		private void OnDestroy()
+		{
+			canvasSnap.eventCameraFlip -= new CanvasSnapController.OnCameraFlip(OnCameraFlip);
+		}
 		/// <summary>
 		/// Leaves konglong null, so the next found event loads a fresh instance.
 		/// </summary>

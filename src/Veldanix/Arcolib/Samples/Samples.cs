@@ -52,6 +52,12 @@ namespace Veldanix.Arcolib.Samples
 			}
 		}
 
+		void OnDestroy () {
+			if (_tracker) {
+				_tracker.Stop ();
+			}
+		}
+
 		void OnGUI () {
 
 		    int canvasWidth = Screen.width;
