@@ -16,7 +16,7 @@ public class LoadingCtroller : MonoBehaviour {   //屏幕加载
 
 	public Tip tip;
 
-	private void Awak()
+	private void Awake()
 	{
 		GL.Clear(false, true, Color.black);
 	}
