@@ -101,7 +101,7 @@ namespace UnityEngine
     }
 
     /// <summary>There is no Java side here: a static call is logged.</summary>
-    public class AndroidJavaClass : System.IDisposable
+    public class AndroidJavaClass
     {
         readonly string className;
         public AndroidJavaClass(string className) { this.className = className; }
