@@ -41,7 +41,7 @@ public class CanvasSnapController : MonoBehaviour ,BackHandle{
 
 	public void OnPressCameraFlip(){
 		// Records trans on screen under the current camera before it stops.
-		PrintScreePosition ();
+		PrintScreenPosition ();
 
 		Vuforia.CameraDevice.Instance.Stop();
 		if(Vuforia.CameraDevice.Instance.GetCameraDirection() == Vuforia.CameraDevice.CameraDirection.CAMERA_BACK){
@@ -76,7 +76,7 @@ public class CanvasSnapController : MonoBehaviour ,BackHandle{
 			}else if(index == 4){
 				index = 0;
 				inited = false;
-				PrintScreePosition();
+				PrintScreenPosition();
 				ArSceneController.UpdateKongLongStatus ();
 
 				if(eventCameraFlip != null){
@@ -107,7 +107,7 @@ public class CanvasSnapController : MonoBehaviour ,BackHandle{
         ArSceneController.SetCurrentScene(scene);
     }
 
-	private void PrintScreePosition(){
+	private void PrintScreenPosition(){
 		if(Vuforia.CameraDevice.Instance.GetCameraDirection() ==  Vuforia.CameraDevice.CameraDirection.CAMERA_FRONT){
 			pos1 = ccc.WorldToScreenPoint(trans.position);
 		}
@@ -125,6 +125,6 @@ public class CanvasSnapController : MonoBehaviour ,BackHandle{
 			FlipType.typei = 2;
 		}
 		
-		Debug.Log("konglong:PrintScreePosition + :" + Vuforia.CameraDevice.Instance.GetCameraDirection() + " " + pos0 + " " + pos1 + " " + FlipType.typei);
+		Debug.Log("konglong:PrintScreenPosition + :" + Vuforia.CameraDevice.Instance.GetCameraDirection() + " " + pos0 + " " + pos1 + " " + FlipType.typei);
 	}
 }

@@ -76,7 +76,7 @@ public class InputModule : MonoBehaviour
         {            
             if (!isSlider && null != singleMove)
             {
-                singleMove(PiexlToPercent(touch.deltaPosition));
+                singleMove(PixelToPercent(touch.deltaPosition));
             }
         }
     }
@@ -144,7 +144,7 @@ public class InputModule : MonoBehaviour
                     {
                         // Half the sum of both finger deltas is their average movement, in
                         // screen-height units.
-                        doubleMove(PiexlToPercent(touch2.deltaPosition + touch1.deltaPosition)*0.5f);
+                        doubleMove(PixelToPercent(touch2.deltaPosition + touch1.deltaPosition)*0.5f);
                     }
                 }
 
@@ -167,7 +167,7 @@ public class InputModule : MonoBehaviour
     public delegate void OnDoublePinch(float deltaMove);
     public delegate void OnDoubleMove(Vector2 deltaMove);
 
-    Vector2 PiexlToPercent(Vector2 pos)
+    Vector2 PixelToPercent(Vector2 pos)
     {
         // Both axes divide by height so x and y share one scale. For example, 108 px on a
         // 1080-high screen is 0.1.

@@ -9,7 +9,7 @@ public class UIProPage : UIPage,BackHandle
     public GameObject bgImg = null;
 
     /// <summary>
-    /// Frame counter for UpdateSoud; the progress bar is refreshed only every 20th frame.
+    /// Frame counter for UpdateSound; the progress bar is refreshed only every 20th frame.
     /// </summary>
     int indexs = 0;
     bool isPressed = false;
@@ -69,7 +69,7 @@ public class UIProPage : UIPage,BackHandle
     {
         if (isPressed)
         {
-            // Seeks only during a drag, so the progress.value writes from UpdateSoud do not move
+            // Seeks only during a drag, so the progress.value writes from UpdateSound do not move
             // playback. Example: 0.25 on a 40 s clip seeks to 10 s.
             ArSceneController.Inst.player.time = ArSceneController.Inst.player.clip.length *value;
         }
@@ -117,10 +117,10 @@ public class UIProPage : UIPage,BackHandle
 
     void Update()
     {
-        UpdateSoud();
+        UpdateSound();
     }
 
-    void UpdateSoud()
+    void UpdateSound()
     {
         if (isPressed)
         {

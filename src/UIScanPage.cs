@@ -21,7 +21,7 @@ public class UIScanPage : UIPage
     public override void OnOpen()
     {
         base.OnOpen();
-        RunCoroutine.Run(RequestCameraPermision(() => {
+        RunCoroutine.Run(RequestCameraPermission(() => {
             ARControllerFact.Ins.Start();
         }));
 
@@ -71,7 +71,7 @@ public class UIScanPage : UIPage
     /// <summary>
     /// Requests the permission for iOS ,Android.
     /// </summary>
-    IEnumerator RequestCameraPermision(System.Action finCB)
+    IEnumerator RequestCameraPermission(System.Action finCB)
     {
         #if UNITY_ANDROID
         if (Application.platform == RuntimePlatform.Android)
