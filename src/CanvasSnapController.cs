@@ -22,13 +22,13 @@ public class CanvasSnapController : MonoBehaviour ,BackHandle{
 	
 	// Update is called once per frame
 	void Update () {
-		// LateUpdate0 runs from Update, advancing the camera restart by one step per frame.
-		LateUpdate0 ();
+		// Advances the camera restart after a flip by one step per frame.
+		StepCameraFlip ();
 
 	}
 
     public void OnPressBack() {
-		// Leaving from the front camera first flips to rear; isBack makes LateUpdate0 change
+		// Leaving from the front camera first flips to rear; isBack makes StepCameraFlip change
 		// screen only after the restart finishes.
 		isBack = true;
 		if(Vuforia.CameraDevice.Instance.GetCameraDirection() ==  Vuforia.CameraDevice.CameraDirection.CAMERA_FRONT){
@@ -64,7 +64,7 @@ public class CanvasSnapController : MonoBehaviour ,BackHandle{
 		}
 	}
 
-	void LateUpdate0(){
+	void StepCameraFlip(){
 		
 		// index 2 restarts the camera and index 4 finishes; the increment below leaves index at 1
 		// after the reset, so later flips reach each step one frame sooner.
