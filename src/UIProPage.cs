@@ -138,8 +138,7 @@ public class UIProPage : UIPage,BackHandle
         {
             // Fraction of the clip played, from 0 to 1, for the slider. For example, 15 s into a
             // 60 s clip gives 0.25.
-            float value = player.time / player.clip.length;
-            progress.value = value;
+            progress.value = player.time / player.clip.length;
         }
     }
 }

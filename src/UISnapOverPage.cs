@@ -42,7 +42,7 @@ public class UISnapOverPage : UIPage, BackHandle
         base.OnOpen();
         // Example: a 1920x1080 screen gives xScal ≈ 1.778 and yScal 1.775, so the preview shows
         // about 1.002 of the texture's height.
-        float xScal = (float)Screen.width / (float)Screen.height;
+        float xScal = (float)Screen.width / Screen.height;
         float yScal = width / height;
 
         Debug.Log(" " + xScal + " " + yScal + " " + xScal / yScal);
@@ -79,7 +79,6 @@ public class UISnapOverPage : UIPage, BackHandle
     void Update()
     {
         int indexLn = 1;
-        indexLn = 1;
 
         // Timeline: at index 10 both cameras render into rtex. At 11, after one frame has been
         // drawn into it, they are restored and the texture is saved. After that nothing happens

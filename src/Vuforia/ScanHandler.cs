@@ -34,13 +34,13 @@ namespace Vuforia
 			}
 			// canvasSnap must be assigned; its flip event re-poses the model once the camera
 			// switch finishes.
-			canvasSnap.eventCameraFlip += new CanvasSnapController.OnCameraFlip(OnCameraFlip);
+			canvasSnap.eventCameraFlip += OnCameraFlip;
 
 		}
 
 		private void OnDestroy()
 		{
-			canvasSnap.eventCameraFlip -= new CanvasSnapController.OnCameraFlip(OnCameraFlip);
+			canvasSnap.eventCameraFlip -= OnCameraFlip;
 		}
 		/// <summary>
 		/// Leaves konglong null, so the next found event loads a fresh instance.
