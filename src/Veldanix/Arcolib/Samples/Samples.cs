@@ -30,8 +30,8 @@ namespace Veldanix.Arcolib.Samples
 			// Very simple calibration, we do not need anything extra for this demo
 			_calibration = new DeviceCalibration (_input.width, _input.height, /* correctionAngle = */0.0f, /* correctionRatio = */0.0f);
 
-			// Allows up to 10 symbols per frame, which equals Config.SYMBOL_FRAME_MAX_SYMBOLS.
-			_options = new TrackerOptions( /* maxsymbols = */10, /* sizeRatio = */ 100 );
+			// Allows as many symbols per frame as a frame can hold.
+			_options = new TrackerOptions( Config.SYMBOL_FRAME_MAX_SYMBOLS, /* sizeRatio = */ 100 );
 
 			_tracker = new BarcodeTracker( _calibration, _options );
 			// The input has to be assigned before Start so the tracker has frames to read.
